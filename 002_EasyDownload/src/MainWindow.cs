@@ -28,7 +28,7 @@ namespace EasyDownload
         public MainWindow()
         {
             // Both files are read from the working directory, which the shortcuts and the
-            // installer's launch set to the install folder, as AdEditorWindow writes them there.
+            // installer's launch set to the install folder, where AdEditorWindow writes ads_config.json.
             settings = Load<AppSettings>("settings.json") ?? new AppSettings();
             adConfig = Load<AdConfig>("ads_config.json") ?? new AdConfig();
 
