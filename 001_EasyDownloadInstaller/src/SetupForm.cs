@@ -300,14 +300,20 @@ namespace EasyDownloadInstaller
 
                 // Add Uninstaller Batch
                 string uninstallPath = Path.Combine(targetDir, "Uninstall.bat");
+                // Only the installed files are deleted; the folder goes only if nothing else is left in it.
+                string removeFiles = "";
+                foreach (string file in filesToCopy) removeFiles += "del /F /Q \"" + Path.Combine(targetDir, file) + "\" 2>nul\r\n";
+                // The script is written as UTF-8, so cmd is switched to that code page before any path.
                 string uninstallScript = "@echo off\r\n" +
+                    "chcp 65001 >nul\r\n" +
                     "echo Uninstalling Easy Download...\r\n" +
                     "taskkill /F /IM EasyDownload.exe 2>nul\r\n" +
                     "del \"%USERPROFILE%\\Desktop\\Easy Download.lnk\" 2>nul\r\n" +
                     "rmdir /S /Q \"%APPDATA%\\Microsoft\\Windows\\Start Menu\\Programs\\Easy Download\" 2>nul\r\n" +
                     "echo Removing files...\r\n" +
                     "cd ..\r\n" +
-                    "rmdir /S /Q \"" + targetDir + "\"\r\n" +
+                    removeFiles +
+                    "del /Q \"" + uninstallPath + "\" & rmdir \"" + targetDir + "\"\r\n" +
                     "echo Done!\r\n" +
                     "pause\r\n";
                 File.WriteAllText(uninstallPath, uninstallScript);

@@ -57,13 +57,13 @@ namespace EasyDownload
 
             // Badge Input
             p.Children.Add(CreateLabel((lang == "ar") ? "شارة التمييز (Badge):" : "Badge Text:", fg));
-            // Only the "ar" fields or the "en" fields are loaded; the other language's values are
-            // left untouched by this window.
-            txtBadge = CreateTextBox((lang == "ar") ? config.badge_ar : config.badge_en, cardBg, fg, border); p.Children.Add(txtBadge);
+            // Only the current language's fields are loaded ("en" for any other); the other
+            // languages' values are left untouched by this window.
+            txtBadge = CreateTextBox((lang == "ar") ? config.badge_ar : (lang == "fr") ? config.badge_fr : (lang == "de") ? config.badge_de : config.badge_en, cardBg, fg, border); p.Children.Add(txtBadge);
 
             // Description Input
             p.Children.Add(CreateLabel((lang == "ar") ? "الوصف التسويقي:" : "Description:", fg));
-            txtDesc = CreateTextBox((lang == "ar") ? config.desc_ar : config.desc_en, cardBg, fg, border);
+            txtDesc = CreateTextBox((lang == "ar") ? config.desc_ar : (lang == "fr") ? config.desc_fr : (lang == "de") ? config.desc_de : config.desc_en, cardBg, fg, border);
             txtDesc.Height = 55; txtDesc.TextWrapping = TextWrapping.Wrap; txtDesc.AcceptsReturn = true; p.Children.Add(txtDesc);
 
             // Link URL Input
@@ -72,7 +72,7 @@ namespace EasyDownload
 
             // Action Button Text
             p.Children.Add(CreateLabel((lang == "ar") ? "نص زر التفاعل:" : "Button Text:", fg));
-            txtBtn = CreateTextBox((lang == "ar") ? config.button_ar : config.button_en, cardBg, fg, border); p.Children.Add(txtBtn);
+            txtBtn = CreateTextBox((lang == "ar") ? config.button_ar : (lang == "fr") ? config.button_fr : (lang == "de") ? config.button_de : config.button_en, cardBg, fg, border); p.Children.Add(txtBtn);
 
             // Display Toggle Checkbox
             chkShow = new CheckBox
@@ -110,6 +110,18 @@ namespace EasyDownload
                     config.desc_ar = txtDesc.Text.Trim();
                     config.button_ar = txtBtn.Text.Trim();
                 }
+                else if (lang == "fr")
+                {
+                    config.badge_fr = txtBadge.Text.Trim();
+                    config.desc_fr = txtDesc.Text.Trim();
+                    config.button_fr = txtBtn.Text.Trim();
+                }
+                else if (lang == "de")
+                {
+                    config.badge_de = txtBadge.Text.Trim();
+                    config.desc_de = txtDesc.Text.Trim();
+                    config.button_de = txtBtn.Text.Trim();
+                }
                 else
                 {
                     config.badge_en = txtBadge.Text.Trim();
@@ -127,10 +139,13 @@ namespace EasyDownload
                     // languages included, is rewritten each time.
                     System.IO.File.WriteAllText("ads_config.json", json);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(((lang == "ar") ? "تعذر حفظ ملف الإعلان:\n" : "Could not save the ad file:\n") + ex.Message, "Easy Download", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
 
-                // The callback runs after the write attempt whether or not it succeeded, because
-                // the empty catch swallows any serialisation or IO exception.
+                // The callback runs after the write attempt whether or not it succeeded; a failed
+                // write is reported first, and the edits then last only for this session.
                 if (onSaved != null) onSaved();
                 Close();
             };

@@ -73,9 +73,24 @@ namespace EasyDownloadInstaller.Tests
             Assert.Equal("program", File.ReadAllText(Path.Combine(target, "EasyDownload.exe")));
             Assert.True(File.Exists(Path.Combine(target, "ads_config.json")));
             Assert.False(File.Exists(Path.Combine(target, "yt-dlp.exe")));
-            Assert.Contains("rmdir /S /Q \"" + target + "\"", File.ReadAllText(Path.Combine(target, "Uninstall.bat")));
+            Assert.Contains("rmdir \"" + target + "\"", File.ReadAllText(Path.Combine(target, "Uninstall.bat")));
             Assert.Equal(new[] { "Easy Download" }, captions);
             Assert.True(closed);
+        }
+
+        [Fact]
+        public void UninstallerInExistingNonAsciiFolderRemovesOnlyInstalledFiles()
+        {
+            string target = Path.Combine(workDir, "مستخدم", "Easy Download");
+            Directory.CreateDirectory(target);
+            File.WriteAllText(Path.Combine(target, "notes.txt"), "mine");
+            Install(target);
+
+            string script = File.ReadAllText(Path.Combine(target, "Uninstall.bat"));
+            Assert.StartsWith("@echo off\r\nchcp 65001 >nul\r\n", script);
+            Assert.Contains("del /F /Q \"" + Path.Combine(target, "EasyDownload.exe") + "\"", script);
+            Assert.DoesNotContain("/S /Q \"" + target, script);
+            Assert.Equal("mine", File.ReadAllText(Path.Combine(target, "notes.txt")));
         }
 
         [Fact]
