@@ -300,10 +300,12 @@ namespace EasyDownloadInstaller
 
                 // Add Uninstaller Batch
                 string uninstallPath = Path.Combine(targetDir, "Uninstall.bat");
-                // Only the installed files are deleted; the folder goes only if nothing else is left in it.
+                // Only the installed files are deleted; the folder goes only if nothing else is left
+                // in it.
                 string removeFiles = "";
                 foreach (string file in filesToCopy) removeFiles += "del /F /Q \"" + Path.Combine(targetDir, file) + "\" 2>nul\r\n";
-                // The script is written as UTF-8, so cmd is switched to that code page before any path.
+                // The script is written as UTF-8, so cmd is switched to that code page before any
+                // path.
                 string uninstallScript = "@echo off\r\n" +
                     "chcp 65001 >nul\r\n" +
                     "echo Uninstalling Easy Download...\r\n" +
