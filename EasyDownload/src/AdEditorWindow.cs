@@ -135,8 +135,8 @@ namespace EasyDownload
                     System.Web.Script.Serialization.JavaScriptSerializer jsonser = new System.Web.Script.Serialization.JavaScriptSerializer();
                     string json = jsonser.Serialize(config);
                     // The path is relative, so the file lands in the process's current working
-                    // directory, not necessarily beside the executable; the whole config, both
-                    // languages included, is rewritten each time.
+                    // directory, not necessarily beside the executable; the whole config, every
+                    // language included, is rewritten each time.
                     System.IO.File.WriteAllText("ads_config.json", json);
                 }
                 catch (Exception ex)
